@@ -129,7 +129,7 @@ internal static class 共通関数
                 ProcessStartInfo psInfo = new ProcessStartInfo
                 {
                     UseShellExecute = true,
-                    FileName = "\"" + パス + "\"",
+                    FileName = パス,
                     Arguments = オプション,
                     WindowStyle = winStyles[ウィンドウスタイルidx]
                 };

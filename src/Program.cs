@@ -66,8 +66,10 @@ namespace QuickFileAccess
 				System.Windows.Forms.Application.SetCompatibleTextRenderingDefault(false);
 				// Charset 128 is the Shift-JIS charset so Japanese text renders in the default
 				// font.
+#if NET
 				System.Windows.Forms.Application.SetDefaultFont(new Font(UIフォント名, 9.0F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(128))));
 				System.Windows.Forms.Application.SetHighDpiMode(HighDpiMode.SystemAware);
+#endif
 				// Registration lets Encoding.GetEncoding resolve legacy code pages such as
 				// Shift-JIS, which .NET 8 lacks by default.
 				Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);

@@ -92,8 +92,10 @@ namespace QuickFileAccess
             try
             {
                 // Clears the shared parent handle as the dialog is disposed. The timer in this
-                // form does nothing while that handle is zero.
+                // form does nothing while that handle is zero. The shared field is cleared too, so
+                // the next error opens a new dialog.
                 クイックファイルアクセスForm.親フォームのハンドル = IntPtr.Zero;
+                クイックファイルアクセスForm.エラーメッセージdialog = null;
                 最前面化タイマー.Tick -= 最前面化タイマー_Tick;
                 最前面化タイマー.Dispose();
                 文面をコピーbutton.Click -= 文面をコピーbutton_Click;

@@ -1240,15 +1240,15 @@ namespace QuickFileAccess
 				{
 					if (QF省略位置idx == 0)
 					{
-						アイテム.描画パス = string.Concat(アイテム.描画パス.AsSpan(0, 最大文字数 - 1), "…");
+						アイテム.描画パス = アイテム.描画パス.Substring(0, 最大文字数 - 1) + "…";
 					}
 					else if (QF省略位置idx == 1)
 					{
-						アイテム.描画パス = string.Concat("…", アイテム.描画パス.AsSpan(アイテム.描画パス.Length - 最大文字数 + 1));
+						アイテム.描画パス = "…" + アイテム.描画パス.Substring(アイテム.描画パス.Length - 最大文字数 + 1);
 					}
 					else if (QF省略位置idx == 2)
 					{
-						アイテム.描画パス = string.Concat(アイテム.描画パス.AsSpan(0, 前文字数), "…", アイテム.描画パス.AsSpan(アイテム.描画パス.Length - 後文字数, 後文字数));
+						アイテム.描画パス = アイテム.描画パス.Substring(0, 前文字数) + "…" + アイテム.描画パス.Substring(アイテム.描画パス.Length - 後文字数, 後文字数);
 					}
 				}
 
@@ -1821,7 +1821,7 @@ namespace QuickFileAccess
                     {
                         foreach (string 変更ドライブパス in 変更ドライブパスlist)
                         {
-                            if (選択したアイテム.フルパス.StartsWith(変更ドライブパス[0]) || 選択したアイテム.属性 == 5)
+                            if (選択したアイテム.フルパス.StartsWith(変更ドライブパス[0].ToString()) || 選択したアイテム.属性 == 5)
                             {
                                 行の再選択();
                                 break;
@@ -2971,7 +2971,7 @@ namespace QuickFileAccess
 					QFまとめlist.Add(new QFまとめ { 語句 = 共通関数.復号(ストリームリーダ.ReadLine()), 位置idx = int.Parse(ストリームリーダ.ReadLine()), 適用idx = int.Parse(ストリームリーダ.ReadLine()), 最低数idx = int.Parse(ストリームリーダ.ReadLine()), 通番 = i });
 				}
 				int ルートフォルダの数 = int.Parse(ストリームリーダ.ReadLine());
-				QFルートフォルダlist = new ObservableCollection<string> { };
+				QFルートフォルダlist.Clear();
 				for (int i = 0; i < ルートフォルダの数; i++)
 				{
 					QFルートフォルダlist.Add(共通関数.復号(ストリームリーダ.ReadLine()));
