@@ -962,6 +962,21 @@ namespace QuickFileAccess
 							サブフォルダlist = サブフォルダlist.OrderByDescending(f => f.CreationTime).ToArray();
 							サブファイルlist = サブファイルlist.OrderByDescending(f => f.CreationTime).ToArray();
 						}
+						//名前順は属性を調べる前に並べ、通番と行を揃える
+						if (QF並び順idx <= 1)
+						{
+							Array.Sort(サブフォルダlist, (f1, f2) => new NativeMethods.LogicalStringComparer().Compare(f1.FullName, f2.FullName));
+							Array.Sort(サブファイルlist, (f1, f2) => new NativeMethods.LogicalStringComparer().Compare(f1.FullName, f2.FullName));
+						}
+						if (QF並び順idx == 1)
+						{
+							Array.Reverse(サブフォルダlist);
+							Array.Reverse(サブファイルlist);
+						}
+						if (QF並び順idx == 6 || QF並び順idx == 7)
+						{
+							Array.Sort(サブフォルダlist, (f1, f2) => new NativeMethods.LogicalStringComparer().Compare(f1.FullName, f2.FullName));
+						}
 						if (1000 < (サブフォルダlist.Length + サブファイルlist.Length))
 						{
 							this.Cursor = Cursors.WaitCursor;
@@ -1001,20 +1016,6 @@ namespace QuickFileAccess
 								仮想フォルダ通番list.Add(-1);
 							}
 							hidden属性対策2.Add(各ファイル.FullName);
-						}
-						if (QF並び順idx <= 1)
-						{
-							hidden属性対策1.Sort(new NativeMethods.LogicalStringComparer());
-							hidden属性対策2.Sort(new NativeMethods.LogicalStringComparer());
-						}
-						if (QF並び順idx == 1)
-						{
-							hidden属性対策1.Reverse();
-							hidden属性対策2.Reverse();
-						}
-						if (QF並び順idx == 6 || QF並び順idx == 7)
-						{
-							hidden属性対策1.Sort(new NativeMethods.LogicalStringComparer());
 						}
 						一行目以降のフルパスlist.AddRange(hidden属性対策1);
 						一行目以降のフルパスlist.AddRange(hidden属性対策2);

@@ -48,8 +48,29 @@ namespace QuickFileAccess.Tests
             Exception 例外 = null;
             using (ManualResetEventSlim 完了 = new ManualResetEventSlim())
             {
-                仕事.Add(() => { try { 本体(); } catch (Exception e) { 例外 = e; } finally { 完了.Set(); } });
-                if (!完了.Wait(TimeSpan.FromMinutes(3))) throw new TimeoutException("UI thread did not finish");
+                仕事.Add(() =>
+                {
+                    // A dialog the test did not answer is closed after a few seconds and fails the test.
+                    List<string> 残ったダイアログ = new List<string>();
+                    System.Windows.Forms.Timer 見張り = new System.Windows.Forms.Timer { Interval = 5000 };
+                    見張り.Tick += (s, e) =>
+                    {
+                        foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.Modal).ToList())
+                        {
+                            残ったダイアログ.Add(string.Join(" | ", 全ての文字(f)));
+                            f.Close();
+                        }
+                    };
+                    見張り.Start();
+                    try
+                    {
+                        本体();
+                        if (0 < 残ったダイアログ.Count) throw new Xunit.Sdk.XunitException("unanswered dialog: " + string.Join("; ", 残ったダイアログ));
+                    }
+                    catch (Exception e) { 例外 = e; }
+                    finally { 見張り.Dispose(); 完了.Set(); }
+                });
+                if (!完了.Wait(TimeSpan.FromMinutes(1))) throw new TimeoutException("UI thread did not finish");
             }
             if (例外 != null) ExceptionDispatchInfo.Capture(例外).Throw();
         }
@@ -102,7 +123,7 @@ namespace QuickFileAccess.Tests
         /// <summary>Opens the main form as the program does, after one start's worth of static state is reset.</summary>
         internal static クイックファイルアクセスForm 開く(bool Iniを消す = true)
         {
-            if (Iniを消す && File.Exists(Ini)) File.Delete(Ini);
+            if (Iniを消す && Directory.Exists(Path.GetDirectoryName(Ini))) Directory.Delete(Path.GetDirectoryName(Ini), true);
             設定("設定変更前の列数idx", -1);
             設定("設定変更前の並び順idx", -1);
             設定("Load中", true);
@@ -127,13 +148,24 @@ namespace QuickFileAccess.Tests
         internal static void 反映(クイックファイルアクセスForm フォーム) => 呼ぶ(フォーム, "設定の反映");
 
         /// <summary>A press and release of a mouse button on a row, through the column's own handlers.</summary>
-        internal static void 押す(クイックファイルアクセスForm フォーム, int 列idx, int 行idx, MouseButtons ボタン = MouseButtons.Left)
+        internal static void 押す(クイックファイルアクセスForm フォーム, int 列idx, int 行idx, MouseButtons ボタン = MouseButtons.Left, bool 離す = true)
         {
             ListBox l = 列(列idx);
             Rectangle r = l.GetItemRectangle(行idx);
             MouseEventArgs e = new MouseEventArgs(ボタン, 1, r.X + 5, r.Y + r.Height / 2, 0);
+            if (ボタン == MouseButtons.Left) l.SelectedIndex = 行idx;
             呼ぶ(フォーム, "列list_MouseDown", l, e);
-            呼ぶ(フォーム, "列list_MouseUp", l, e);
+            if (離す) 呼ぶ(フォーム, "列list_MouseUp", l, e);
+        }
+
+        /// <summary>A drop on a row of the left column, through its own DragDrop handler, with the cursor over that row.</summary>
+        internal static void 落とす(クイックファイルアクセスForm フォーム, int 行idx, IDataObject データ)
+        {
+            ListBox l = 列(0);
+            Rectangle r = l.GetItemRectangle(行idx);
+            Cursor.Position = l.PointToScreen(new Point(r.X + 5, r.Y + r.Height / 2));
+            呼ぶ(フォーム, "列list_DragDrop", l, new DragEventArgs(データ, 0, Cursor.Position.X, Cursor.Position.Y, DragDropEffects.All, DragDropEffects.Link));
+            Cursor.Position = new Point(0, 0);
         }
 
         internal static int 行番号(int 列idx, string 描画パス) => 列(列idx).Items.Cast<クイックファイルアクセスForm.アイテム>().ToList().FindIndex(a => a.描画パス == 描画パス);
