@@ -250,7 +250,7 @@ namespace QuickFileAccess
             Controls.Add(初期化button);
             TabIndex++;
 
-            OKbutton = new Button() { Location = new System.Drawing.Point(Width - 270, Height - 84), Size = buttonSize, DialogResult = DialogResult.OK, TabIndex = TabIndex, Text = "OK" };
+            OKbutton = new Button() { Location = new System.Drawing.Point(Width - 270, Height - 84), Size = buttonSize, TabIndex = TabIndex, Text = "OK" };
             Controls.Add(OKbutton);
             TabIndex++;
 
@@ -667,6 +667,9 @@ namespace QuickFileAccess
                 }
             }
             catch { }
+            // The dialog closes only after the controls are stored: closing disposes them (and, on
+            // Mono, setting DialogResult closes the dialog at once).
+            DialogResult = DialogResult.OK;
         }
     }
 }

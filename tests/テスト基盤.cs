@@ -38,6 +38,8 @@ namespace QuickFileAccess.Tests
             while (!Directory.Exists(Path.Combine(最上位, "stubs"))) 最上位 = Path.GetDirectoryName(最上位.TrimEnd('/'));
             Environment.SetEnvironmentVariable("PATH", Path.Combine(最上位, "stubs") + ":" + bin + ":" + Environment.GetEnvironmentVariable("PATH"));
             スクリプトを作成(Path.Combine(bin, "xdg-open"), "echo \"$1\" >> '" + xdg記録 + "'");
+            // The dialogs' system sounds: without a sound device Mono's player spins on a pool thread, the null ALSA device takes them.
+            File.WriteAllText(Path.Combine(一時フォルダ, ".asoundrc"), "pcm.!default { type null }\n");
             Thread スレッド = new Thread(() => { foreach (Action a in 仕事.GetConsumingEnumerable()) a(); }) { IsBackground = true };
             スレッド.SetApartmentState(ApartmentState.STA);
             スレッド.Start();
@@ -108,7 +110,7 @@ namespace QuickFileAccess.Tests
         {
             try
             {
-                return 対象.GetType().GetMethod(名前, 全部).Invoke(対象, 引数);
+                return (対象?.GetType() ?? typeof(クイックファイルアクセスForm)).GetMethod(名前, 全部).Invoke(対象, 引数);
             }
             catch (TargetInvocationException e) { ExceptionDispatchInfo.Capture(e.InnerException).Throw(); throw; }
         }

@@ -232,6 +232,23 @@ namespace QuickFileAccess.Tests
             });
         }
 
+        [Fact]
+        public void PCの行はドライブを並べ_ドライブの確認でラベルを読み込む()
+        {
+            実行(() =>
+            {
+                using (クイックファイルアクセスForm フォーム = 開く())
+                {
+                    開く(フォーム, 0, "PC");
+                    Assert.Equal(Environment.GetLogicalDrives(), 列(1).Items.Cast<クイックファイルアクセスForm.アイテム>().Select(a => a.フルパス));
+                    ListBox 項目ビュー = (ListBox)((Control)値("Ex")).Controls[0];
+                    Assert.Equal(DriveInfo.GetDrives().Length, 項目ビュー.Items.Count);
+                    Assert.True(待つ(() => ((System.Collections.Generic.List<string>)値("Exラベルlist")).Count == 項目ビュー.Items.Count, 12000));
+                    Assert.Equal(項目ビュー.Items.Cast<string>().Select(s => s.Trim()), (System.Collections.Generic.List<string>)値("Exラベルlist"));
+                }
+            });
+        }
+
         /// <summary>A Shell Link (.lnk): the target as LinkInfo's LocalBasePath, or as a relative path in Unicode StringData.</summary>
         internal static byte[] リンク(string 絶対パス, string 相対パス, string 引数)
         {
