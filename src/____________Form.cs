@@ -963,10 +963,11 @@ namespace QuickFileAccess
 							サブファイルlist = サブファイルlist.OrderByDescending(f => f.CreationTime).ToArray();
 						}
 						//名前順は属性を調べる前に並べ、通番と行を揃える
+						Comparison<FileSystemInfo> 名前順 = (f1, f2) => new NativeMethods.LogicalStringComparer().Compare(f1.FullName, f2.FullName);
 						if (QF並び順idx <= 1)
 						{
-							Array.Sort(サブフォルダlist, (f1, f2) => new NativeMethods.LogicalStringComparer().Compare(f1.FullName, f2.FullName));
-							Array.Sort(サブファイルlist, (f1, f2) => new NativeMethods.LogicalStringComparer().Compare(f1.FullName, f2.FullName));
+							Array.Sort(サブフォルダlist, 名前順);
+							Array.Sort(サブファイルlist, 名前順);
 						}
 						if (QF並び順idx == 1)
 						{
@@ -975,7 +976,7 @@ namespace QuickFileAccess
 						}
 						if (QF並び順idx == 6 || QF並び順idx == 7)
 						{
-							Array.Sort(サブフォルダlist, (f1, f2) => new NativeMethods.LogicalStringComparer().Compare(f1.FullName, f2.FullName));
+							Array.Sort(サブフォルダlist, 名前順);
 						}
 						if (1000 < (サブフォルダlist.Length + サブファイルlist.Length))
 						{

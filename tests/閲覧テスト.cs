@@ -158,18 +158,25 @@ namespace QuickFileAccess.Tests
             });
         }
 
+        /// <summary>A tree a/b/c/d/e/f opened from the left column until d stands in the rightmost column.</summary>
+        private static クイックファイルアクセスForm 右端の列まで開く()
+        {
+            string r = 新しいフォルダ("a/", "a/b/", "a/b/c/", "a/b/c/d/", "a/b/c/d/e/", "a/b/c/d/e/f/");
+            クイックファイルアクセスForm フォーム = ルートを登録して開く(r);
+            開く(フォーム, 0, Path.GetFileName(r));
+            開く(フォーム, 1, "a");
+            開く(フォーム, 2, "b");
+            開く(フォーム, 3, "c");
+            return フォーム;
+        }
+
         [Fact]
         public void 右端の列は置き換わり_一つ上の階層へで戻る()
         {
             実行(() =>
             {
-                string r = 新しいフォルダ("a/", "a/b/", "a/b/c/", "a/b/c/d/", "a/b/c/d/e/", "a/b/c/d/e/f.txt");
-                using (クイックファイルアクセスForm フォーム = ルートを登録して開く(r))
+                using (クイックファイルアクセスForm フォーム = 右端の列まで開く())
                 {
-                    開く(フォーム, 0, Path.GetFileName(r));
-                    開く(フォーム, 1, "a");
-                    開く(フォーム, 2, "b");
-                    開く(フォーム, 3, "c");
                     開く(フォーム, 4, "d");
                     Assert.Equal(new[] { "e" }, 行(4));
                     呼ぶ(フォーム, "クイックファイルアクセスForm_KeyDown", フォーム, new KeyEventArgs(Keys.Up | Keys.Alt));
@@ -183,13 +190,8 @@ namespace QuickFileAccess.Tests
         {
             実行(() =>
             {
-                string r = 新しいフォルダ("a/", "a/b/", "a/b/c/", "a/b/c/d/", "a/b/c/d/e/", "a/b/c/d/e/f/");
-                using (クイックファイルアクセスForm フォーム = ルートを登録して開く(r))
+                using (クイックファイルアクセスForm フォーム = 右端の列まで開く())
                 {
-                    開く(フォーム, 0, Path.GetFileName(r));
-                    開く(フォーム, 1, "a");
-                    開く(フォーム, 2, "b");
-                    開く(フォーム, 3, "c");
                     開く(フォーム, 4, "d");
                     開く(フォーム, 4, "e");
                     Assert.Equal(new[] { "f" }, 行(4));
