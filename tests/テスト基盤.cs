@@ -143,6 +143,14 @@ namespace QuickFileAccess.Tests
             return フォーム;
         }
 
+        /// <summary>Opens the main form and drops these folders on its first empty row as root folders.</summary>
+        internal static クイックファイルアクセスForm ルートを登録して開く(params string[] フォルダ)
+        {
+            クイックファイルアクセスForm フォーム = 開く();
+            落とす(フォーム, 1, new DataObject(DataFormats.FileDrop, フォルダ));
+            return フォーム;
+        }
+
         internal static ListBox 列(int idx) => ((List<ListBox>)値("列list"))[idx];
 
         internal static List<string> 行(int 列idx) => 列(列idx).Items.Cast<クイックファイルアクセスForm.アイテム>().Where(a => a.フルパス.Length > 0).Select(a => a.描画パス).ToList();

@@ -22,9 +22,8 @@ namespace QuickFileAccess.Tests
             実行(() =>
             {
                 (string r, string 印) = 印を書くスクリプト();
-                using (クイックファイルアクセスForm フォーム = 開く())
+                using (クイックファイルアクセスForm フォーム = ルートを登録して開く(r))
                 {
-                    落とす(フォーム, 1, new DataObject(DataFormats.FileDrop, new[] { r }));
                     開く(フォーム, 0, Path.GetFileName(r));
                     開く(フォーム, 1, "run");
                     Assert.Equal("ran\n", 記録を待つ(印));
@@ -38,9 +37,8 @@ namespace QuickFileAccess.Tests
             実行(() =>
             {
                 (string r, string 印) = 印を書くスクリプト();
-                using (クイックファイルアクセスForm フォーム = 開く())
+                using (クイックファイルアクセスForm フォーム = ルートを登録して開く(r))
                 {
-                    落とす(フォーム, 1, new DataObject(DataFormats.FileDrop, new[] { r }));
                     開く(フォーム, 0, Path.GetFileName(r));
                     メニュー(フォーム, 1, 0, "このファイルを実行");
                     Assert.Equal("ran\n", 記録を待つ(印));

@@ -10,13 +10,6 @@ namespace QuickFileAccess.Tests
 {
     public class 閲覧テスト
     {
-        private static クイックファイルアクセスForm ルートを登録して開く(params string[] フォルダ)
-        {
-            クイックファイルアクセスForm フォーム = 開く();
-            落とす(フォーム, 1, new DataObject(DataFormats.FileDrop, フォルダ));
-            return フォーム;
-        }
-
         [Fact]
         public void フォルダをクリックするとサブフォルダとファイルが名前順で次の列に出る()
         {
