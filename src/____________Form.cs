@@ -644,6 +644,12 @@ namespace QuickFileAccess
 
             }
 		}
+
+		//MonoのFormは Alt + 上矢印 をフォーカス移動に使ってKeyDownを起こさないので、KeyDownに渡す
+		protected override bool ProcessDialogKey(Keys keyData)
+		{
+			return keyData != (Keys.Alt | Keys.Up) && base.ProcessDialogKey(keyData);
+		}
 		//-----------------------------------------------------------------------
 
 		//------------------------------- Deactivate -------------------------------
@@ -2195,6 +2201,9 @@ namespace QuickFileAccess
                         Rectangle これが限界だろ = new Rectangle(マウスの押された位置.X - (ドラッグ判定W / 2), マウスの押された位置.Y - (ドラッグ判定H / 2), ドラッグ判定W, ドラッグ判定H);
                         if (!これが限界だろ.Contains(e.X, e.Y) && 0 <= ドラッグ元行idx)
                         {
+                            //Monoのドラッグループはこのリストボックスにもマウス移動を送り、DoDragDropの中でここがまた呼ばれる
+                            //先に押された位置を消しておかないと、ドラッグの中で二つ目のドラッグが始まり、ドロップが届かない
+                            マウスの押された位置 = Point.Empty;
                             if (0 < 選択したアイテム.属性 && 選択したアイテム.属性 != 4)
                             {
                                 ドラッグするアイテム = 選択したアイテム;
@@ -2207,7 +2216,6 @@ namespace QuickFileAccess
                                     l.DoDragDrop(ドラッグするアイテム, DragDropEffects.Link);
                                 }
                             }
-                            マウスの押された位置 = Point.Empty;
                         }
                     }
                     else

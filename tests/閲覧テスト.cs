@@ -172,6 +172,7 @@ namespace QuickFileAccess.Tests
                 {
                     開く(フォーム, 4, "d");
                     Assert.Equal(new[] { "e" }, 行(4));
+                    Assert.False((bool)呼ぶ(フォーム, "ProcessDialogKey", Keys.Up | Keys.Alt));
                     呼ぶ(フォーム, "クイックファイルアクセスForm_KeyDown", フォーム, new KeyEventArgs(Keys.Up | Keys.Alt));
                     Assert.Equal(new[] { "d" }, 行(4));
                 }
@@ -222,7 +223,7 @@ namespace QuickFileAccess.Tests
                     開く(フォーム, 1, "folder.lnk");
                     Assert.Equal(new[] { "inside" }, 行(2));
                     開く(フォーム, 1, "file");
-                    Assert.Equal(Path.Combine(r, "file.lnk"), 記録を待つ(xdg記録).Trim());
+                    Assert.Equal(Path.Combine(r, "target.txt"), Path.GetFullPath(記録を待つ(xdg記録).Trim()));
                 }
             });
         }
