@@ -357,12 +357,14 @@ internal static class 共通関数
         Point 調整位置 = new Point(クイックファイルアクセスForm.起動したディスプレイのサイズ.Width / 2 - 200, クイックファイルアクセスForm.起動したディスプレイのサイズ.Height / 2 - 200);
         try
         {
-            Size ディスプレイのサイズ;
+            // The working area is that of the display holding (X, Y), with its own origin, so a
+            // position on a display to the right of the primary one stays there.
+            Rectangle 作業領域;
             try
             {
-                ディスプレイのサイズ = new Size(Screen.GetWorkingArea(フォーム).Width, Screen.GetWorkingArea(フォーム).Height);
+                作業領域 = Screen.GetWorkingArea(new Point(X, Y));
             }
-            catch { ディスプレイのサイズ = クイックファイルアクセスForm.起動したディスプレイのサイズ; }
+            catch { 作業領域 = new Rectangle(Point.Empty, クイックファイルアクセスForm.起動したディスプレイのサイズ); }
 
             int フォームの幅 = フォーム.Width;
             int フォームの高さ = フォーム.Height;
@@ -373,22 +375,22 @@ internal static class 共通関数
                 フォームの幅 = フォーム.RestoreBounds.Width;
                 フォームの高さ = フォーム.RestoreBounds.Height;
             }
-            if (X < 0)
-            { X = 0; }
+            if (X < 作業領域.Left)
+            { X = 作業領域.Left; }
             // The form may overflow the right edge by up to 10 px before being moved. Example: on
             // a 1920 px width, an 800 px form at X 1200 needs 2000 px, which is more than 1930, so
             // X becomes 1120.
-            if (ディスプレイのサイズ.Width + 10 < X + フォームの幅)
+            if (作業領域.Right + 10 < X + フォームの幅)
             {
-                X = ディスプレイのサイズ.Width - フォームの幅;
-                if (X < 0) { X = 0; }
+                X = 作業領域.Right - フォームの幅;
+                if (X < 作業領域.Left) { X = 作業領域.Left; }
             }
-            if (Y < 0)
-            { Y = 0; }
-            if (ディスプレイのサイズ.Height + 10 < Y + フォームの高さ)
+            if (Y < 作業領域.Top)
+            { Y = 作業領域.Top; }
+            if (作業領域.Bottom + 10 < Y + フォームの高さ)
             {
-                Y = ディスプレイのサイズ.Height - フォームの高さ;
-                if (Y < 0) { Y = 0; }
+                Y = 作業領域.Bottom - フォームの高さ;
+                if (Y < 作業領域.Top) { Y = 作業領域.Top; }
             }
             調整位置 = new Point(X, Y);
         }
@@ -400,12 +402,12 @@ internal static class 共通関数
     {
         try
         {
-            // The form is centred within the working area's size. That area's own origin is not
-            // added.
+            // The form is centred within the working area, from that area's own origin, so a
+            // display to the right of or below the primary one keeps the form.
             フォーム.Location = new Point(
-                (Screen.GetWorkingArea(フォーム).Width - フォーム.Width) / 2
+                Screen.GetWorkingArea(フォーム).X + (Screen.GetWorkingArea(フォーム).Width - フォーム.Width) / 2
 
-                , (Screen.GetWorkingArea(フォーム).Height - フォーム.Height) / 2
+                , Screen.GetWorkingArea(フォーム).Y + (Screen.GetWorkingArea(フォーム).Height - フォーム.Height) / 2
                 );
         }
         catch { }
@@ -451,6 +453,7 @@ internal static class 共通関数
         , string チェックボックスのタイトル)
     {
         DialogResult 応答 = DialogResult.None;
+        bool 表示した = false;
         try
         {
             // Only one message box is shown at a time. A call made while one is open returns
@@ -458,6 +461,7 @@ internal static class 共通関数
             if (クイックファイルアクセスForm.メッセージボックスを表示中 == false)
             {
                 クイックファイルアクセスForm.メッセージボックスを表示中 = true;
+                表示した = true;
                 メッセージボックスDialog メッセージdialog = new メッセージボックスDialog();
                 using (メッセージdialog)
                 {
@@ -479,9 +483,9 @@ internal static class 共通関数
         }
         finally
         {
-            // The flag is cleared after every call, including a call that was skipped because a
-            // box was already open.
-            クイックファイルアクセスForm.メッセージボックスを表示中 = false;
+            // Only the call that showed the box clears the flag; a call skipped because a box was
+            // already open leaves it set.
+            if (表示した) { クイックファイルアクセスForm.メッセージボックスを表示中 = false; }
         }
         return 応答;
     }

@@ -43,10 +43,10 @@ namespace QuickFileAccess
 					FNフォント名 = bc(new[] { "Yu Gothic UI", "MS UI Gothic", "Meiryo UI", "Meiryo" });
 
 					//使用可能か確認し、だめならシステム採用.
-					try { new Font(UIフォント名, 8.25f); }
+					try { new Font(UIフォント名, 8.25f).Dispose(); }
 					catch (ArgumentException) { UIフォント名 = SystemFonts.DefaultFont.Name; };
 
-					try { new Font(FNフォント名, 8.25f); }
+					try { new Font(FNフォント名, 8.25f).Dispose(); }
 					catch (ArgumentException) { FNフォント名 = SystemFonts.DefaultFont.Name; }
 				}
 

@@ -129,6 +129,7 @@ namespace QuickFileAccess
                 最前面化タイマー.Dispose();
                 // Walks backwards because disposing a control removes it from Controls.
                 for (int i = Controls.Count - 1; 0 <= i; i--) { Controls[i]?.Dispose(); }
+                ビットマップ.Dispose();
                 base.Dispose(disposing);
             }
             catch

@@ -538,6 +538,7 @@ namespace QuickFileAccess
 				}
 				//======================================================
 
+				グラフィックス?.Dispose();
 				グラフィックス = 列list[0].CreateGraphics();
 				for (int i = 0; i < QFルートフォルダlist.Count; i++)
 				{
@@ -1092,6 +1093,7 @@ namespace QuickFileAccess
 				{
 					列list[列idx].Items.Add(フルパスよりアイテムを取得(フォルダにアクセスできません.Replace("フォルダに", ""), 列idx, false));
 				}
+				グラフィックス?.Dispose();
 				グラフィックス = 列list[列idx].CreateGraphics();
 				for (int i = 0; i < 一行目以降の改良フルパスlist.Count; i++)
 				{
@@ -1788,7 +1790,8 @@ namespace QuickFileAccess
                                 //ラベルが更新されるまで待つ
                                 await Task.Delay(2000);
 
-                                Exラベルlist = new List<string>();
+                                //UIスレッドが読んでいる間に書き換えないよう、取り終えてから差し替える
+                                List<string> 取得したラベルlist = new List<string>();
                                 AutomationElement root = AutomationElement.FromHandle(エクスプローラのハンドル);
                                 if (root != null)
                                 {
@@ -1804,7 +1807,7 @@ namespace QuickFileAccess
                                                 {
                                                     try
                                                     {
-                                                        Exラベルlist.Add(((ValuePattern)valuePattern).Current.Value.Trim());
+                                                        取得したラベルlist.Add(((ValuePattern)valuePattern).Current.Value.Trim());
                                                     }
                                                     catch
                                                     {
@@ -1813,6 +1816,7 @@ namespace QuickFileAccess
                                                 }
                                             }
                                         }
+                                        Exラベルlist = 取得したラベルlist;
                                         return;
                                     }
                                 }
@@ -1963,6 +1967,7 @@ namespace QuickFileAccess
 					アイテム アイテム1 = (アイテム)l.Items[行idx];
 					if (0 < アイテム1.フルパス.Length)
 					{
+						ブラシ.Dispose();
 						if (QFフォルダ色 && (listTag == 0 || 1 <= アイテム1.属性))
 						{
 							if ((e.State & DrawItemState.Selected) == DrawItemState.Selected)
@@ -1975,6 +1980,7 @@ namespace QuickFileAccess
 								ブラシ = new SolidBrush(System.Drawing.Color.FromArgb(247, 240, 196));
 								e.Graphics.FillRectangle(ブラシ, e.Bounds);
 							}
+							ブラシ.Dispose();
 							ブラシ = new SolidBrush(System.Drawing.Color.Black);
 						}
 						else
@@ -2000,6 +2006,7 @@ namespace QuickFileAccess
 						int アイコンの補正 = 5;
 						if (QFアイコン表示)
                         {
+							アイコン?.Dispose();
 							if ((0 <= アイテム1.属性) && (アイテム1.属性 <= 3))
 							{
 								アイコン = NativeMethods.関連付けられたアイコンイメージを取得2(アイテム1.フルパス, false, true);
@@ -2026,7 +2033,7 @@ namespace QuickFileAccess
 							}
 							アイコンの補正 = 22;
 						}
-						TextRenderer.DrawText(e.Graphics, アイテム1.描画パス, FN9フォント, new Point(e.Bounds.Left + アイコンの補正, e.Bounds.Top + 文字Y補正), System.Drawing.Color.Black);
+						TextRenderer.DrawText(e.Graphics, アイテム1.描画パス, FN9フォント, new Point(e.Bounds.Left + アイコンの補正, e.Bounds.Top + 文字Y補正), ブラシ.Color);
                     }
 					else
 					{
