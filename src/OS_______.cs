@@ -404,10 +404,11 @@ internal static class 共通関数
         {
             // The form is centred within the working area, from that area's own origin, so a
             // display to the right of or below the primary one keeps the form.
+            Rectangle 作業領域 = Screen.GetWorkingArea(フォーム);
             フォーム.Location = new Point(
-                Screen.GetWorkingArea(フォーム).X + (Screen.GetWorkingArea(フォーム).Width - フォーム.Width) / 2
+                作業領域.X + (作業領域.Width - フォーム.Width) / 2
 
-                , Screen.GetWorkingArea(フォーム).Y + (Screen.GetWorkingArea(フォーム).Height - フォーム.Height) / 2
+                , 作業領域.Y + (作業領域.Height - フォーム.Height) / 2
                 );
         }
         catch { }
