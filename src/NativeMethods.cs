@@ -261,7 +261,7 @@ internal static class NativeMethods
         return "";
     }
 
-    internal static Bitmap 関連付けられたアイコンイメージを取得2(string パス, bool 大きいアイコン, bool オーバーレイ)
+    internal static Bitmap 関連付けられたアイコンイメージを取得(string パス, bool 大きいアイコン, bool オーバーレイ)
     {
         try
         {
@@ -290,7 +290,7 @@ internal static class NativeMethods
         }
     }
 
-    internal static Bitmap アイコンイメージを取得2(クイックファイルアクセスForm.ICON アイコン情報, bool 大きいアイコン)
+    internal static Bitmap アイコンイメージを取得(クイックファイルアクセスForm.ICON アイコン情報, bool 大きいアイコン)
     {
         try
         {

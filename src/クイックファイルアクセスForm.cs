@@ -159,7 +159,7 @@ namespace QuickFileAccess
         private static readonly List<Condition> Ex検索条件list = new List<Condition>(new Condition[] { 
 			new PropertyCondition(AutomationElement.ControlTypeProperty, ControlType.List),
 			new PropertyCondition(AutomationElement.ControlTypeProperty, ControlType.ListItem) });
-        private static readonly OrCondition ExOr検索条件2 = new OrCondition(Ex検索条件list.ToArray());
+        private static readonly OrCondition ExOr検索条件 = new OrCondition(Ex検索条件list.ToArray());
         //************************************************************
 
         //************************* ドラッグするアイテム ********************************
@@ -224,7 +224,7 @@ namespace QuickFileAccess
         private static int 選択判定タイマーTick数 = 0;
         private static List<Rectangle> 列rectangle_list = new List<Rectangle>();
         //----------------- 使え過ぎ注意 ------------------
-        private static Font FN9フォント = new System.Drawing.Font(プログラム.FNフォント名, 9.0f);
+        private static Font FNフォント = new System.Drawing.Font(プログラム.FNフォント名, 9.0f);
         private static SolidBrush ブラシ = new SolidBrush(System.Drawing.Color.Black);
         internal static readonly string[] QF一つ上選択肢 = new string[] { "Alt + 上矢印", "Ctrl + B", "Backspace" };
         internal static System.Drawing.Icon ペケ = null;
@@ -446,9 +446,9 @@ namespace QuickFileAccess
 				};
 
 				//dialog表示
-				using (設定Dialog D = new 設定Dialog())
+				using (設定Dialog 設定dialog = new 設定Dialog())
 				{
-					if (D.ShowDialog(this) == DialogResult.OK)
+					if (設定dialog.ShowDialog(this) == DialogResult.OK)
 					{
 						設定の反映();
 					}
@@ -468,8 +468,8 @@ namespace QuickFileAccess
 			{
 				base.TopMost = QF最前面表示;
 				行の高さ = QF行の高さidx + 10;
-				FN9フォント = new System.Drawing.Font(プログラム.FNフォント名, (QF文字サイズidx + 8) * 0.5f);
-				文字Y補正 = (行の高さ - FN9フォント.Height) / 2;
+				FNフォント = new System.Drawing.Font(プログラム.FNフォント名, (QF文字サイズidx + 8) * 0.5f);
+				文字Y補正 = (行の高さ - FNフォント.Height) / 2;
 				アイコンY補正 = (int)(((行の高さ - 16) / 2) * 1.05);
 				ツールチップ.AutoPopDelay = (QFチップ秒数idx + 1) * 1000;
 				最大文字数 = QF最大文字数idx + 10;
@@ -703,7 +703,7 @@ namespace QuickFileAccess
 				QFルートフォルダlist.CollectionChanged -= new NotifyCollectionChangedEventHandler(ルートフォルダlist_CollectionChanged);
 				//--------------------------------
 
-				FN9フォント?.Dispose();
+				FNフォント?.Dispose();
                 ブラシ?.Dispose();
 
                 base.Dispose(disposing);
@@ -991,8 +991,8 @@ namespace QuickFileAccess
 						}
 						一行目以降のフルパスlist = new List<string>();
 						仮想フォルダ通番list = new List<int>();
-						List<string> hidden属性対策1 = new List<string> { };
-						List<string> hidden属性対策2 = new List<string> { };
+						List<string> フォルダのフルパスlist = new List<string> { };
+						List<string> ファイルのフルパスlist = new List<string> { };
 						foreach (FileSystemInfo 各フォルダ in サブフォルダlist)
 						{
 							if (QF隠ファイル非表示 && (各フォルダ.Attributes & FileAttributes.Hidden) == FileAttributes.Hidden)
@@ -1007,7 +1007,7 @@ namespace QuickFileAccess
 							{
 								仮想フォルダ通番list.Add(-1);
 							}
-							hidden属性対策1.Add(各フォルダ.FullName);
+							フォルダのフルパスlist.Add(各フォルダ.FullName);
 						}
 						foreach (FileSystemInfo 各ファイル in サブファイルlist)
 						{
@@ -1023,10 +1023,10 @@ namespace QuickFileAccess
 							{
 								仮想フォルダ通番list.Add(-1);
 							}
-							hidden属性対策2.Add(各ファイル.FullName);
+							ファイルのフルパスlist.Add(各ファイル.FullName);
 						}
-						一行目以降のフルパスlist.AddRange(hidden属性対策1);
-						一行目以降のフルパスlist.AddRange(hidden属性対策2);
+						一行目以降のフルパスlist.AddRange(フォルダのフルパスlist);
+						一行目以降のフルパスlist.AddRange(ファイルのフルパスlist);
 					}
 					else
 					{
@@ -1174,12 +1174,12 @@ namespace QuickFileAccess
 
 				if (アイテム.属性 == 3) //ドライブ
 				{	
-					string ccd = '(' + アイテム.フルパス[0].ToString() + ":)";
+					string ドライブ表記 = '(' + アイテム.フルパス[0].ToString() + ":)";
 					if (0 < Exラベルlist.Count)
 					{
 						foreach (string label in Exラベルlist)
 						{
-							if (label.Contains(ccd))
+							if (label.Contains(ドライブ表記))
 							{
 								アイテム.描画パス = label;
 								break;
@@ -1196,7 +1196,7 @@ namespace QuickFileAccess
 						{
 							foreach (string label in Ex直前のラベルlist)
 							{
-								if (label.Contains(ccd))
+								if (label.Contains(ドライブ表記))
 								{
 									アイテム.描画パス = label;
 									break;
@@ -1263,7 +1263,7 @@ namespace QuickFileAccess
 				}
 
 				//アイテムの描画に必要な幅を設定する
-				アイテム.描画幅 = (複数列判定) ? グラフィックス.MeasureString(アイテム.描画パス, FN9フォント).Width + 5 : 200f;
+				アイテム.描画幅 = (複数列判定) ? グラフィックス.MeasureString(アイテム.描画パス, FNフォント).Width + 5 : 200f;
 				if (QFアイコン表示)
                 {
 					アイテム.描画幅 += 17;
@@ -1467,9 +1467,9 @@ namespace QuickFileAccess
 				}
 				アイテム アイテム1 = (アイテム)ルートフォルダ列.Items[移動元idx];
 				アイテム アイテム2 = (アイテム)ルートフォルダ列.Items[移動元idx + 1];
-				QFルートフォルダlist[移動元idx] = ((アイテム)アイテム2).フルパス;
+				QFルートフォルダlist[移動元idx] = アイテム2.フルパス;
 				ルートフォルダ列.Items[移動元idx] = アイテム2;
-				QFルートフォルダlist[移動元idx + 1] = ((アイテム)アイテム1).フルパス;
+				QFルートフォルダlist[移動元idx + 1] = アイテム1.フルパス;
 				ルートフォルダ列.Items[移動元idx + 1] = アイテム1;
 
 				//次へ
@@ -1496,8 +1496,8 @@ namespace QuickFileAccess
 			int 行idx = ルートフォルダ列.TopIndex;
 
 			//画面に表示できる行数を基に最下行を決める
-			int m = ルートフォルダ列.ClientSize.Height / ルートフォルダ列.ItemHeight;
-			int 下端行idx = Math.Max((m * 2) - 1, QFルートフォルダlist.Count + m - 1);
+			int 表示できる行数 = ルートフォルダ列.ClientSize.Height / ルートフォルダ列.ItemHeight;
+			int 下端行idx = Math.Max((表示できる行数 * 2) - 1, QFルートフォルダlist.Count + 表示できる行数 - 1);
 
 			//ちらつき防止
 			ルートフォルダ列.BeginUpdate();
@@ -1611,12 +1611,12 @@ namespace QuickFileAccess
 						
 						for (int 循環回数 = 循環MAX値; 2 <= 循環回数; 循環回数--)
 						{
-							int MultiColumh適合判定の幅 = 列.Size.Width / 循環回数;
-							if ((描画発生位置幅の最大値 < MultiColumh適合判定の幅) && (列内のアイテムの数 <= (列内のアイテムの表示可能な数 - 1) * 循環回数))
+							int MultiColumn適合判定の幅 = 列.Size.Width / 循環回数;
+							if ((描画発生位置幅の最大値 < MultiColumn適合判定の幅) && (列内のアイテムの数 <= (列内のアイテムの表示可能な数 - 1) * 循環回数))
 							{
 								列.SizeChanged -= new EventHandler(列list_SizeChanged);
 								列.MultiColumn = true;
-								列.ColumnWidth = MultiColumh適合判定の幅;
+								列.ColumnWidth = MultiColumn適合判定の幅;
 								列.SizeChanged += new EventHandler(列list_SizeChanged);
 								break;
 							}
@@ -1761,9 +1761,7 @@ namespace QuickFileAccess
                 List<string> 最新のドライブ情報list = new List<string>();
                 foreach (System.IO.DriveInfo 各ドライブ in System.IO.DriveInfo.GetDrives())
                 {
-                    string dlパス = 各ドライブ.Name;
-                    bool diは準備できているか = 各ドライブ.IsReady;
-                    最新のドライブ情報list.Add(dlパス + diは準備できているか.ToString());
+                    最新のドライブ情報list.Add(各ドライブ.Name + 各ドライブ.IsReady.ToString());
                 }
 
                 //変更のあったドライブは直前のドライブ情報にあっても無くてもリストに格納
@@ -1795,7 +1793,7 @@ namespace QuickFileAccess
                                 AutomationElement root = AutomationElement.FromHandle(エクスプローラのハンドル);
                                 if (root != null)
                                 {
-                                    AutomationElementCollection 子供 = root.FindAll(TreeScope.Descendants, ExOr検索条件2);
+                                    AutomationElementCollection 子供 = root.FindAll(TreeScope.Descendants, ExOr検索条件);
                                     if (子供 != null)
                                     {
                                         foreach (AutomationElement child in 子供)
@@ -1898,13 +1896,13 @@ namespace QuickFileAccess
             {
 				複数列判定中 = true;
 				List<int> 実際の処理用 = new List<int>();
-				foreach(int の in 複数列判定列idx_list)
+				foreach(int 列idx in 複数列判定列idx_list)
                 {
-					実際の処理用.Add(の);
+					実際の処理用.Add(列idx);
                 }
-				foreach (int の in 実際の処理用)
+				foreach (int 列idx in 実際の処理用)
 				{
-					複数列判定(の);
+					複数列判定(列idx);
 				}
 				複数列判定列idx_list = new List<int>();
 				複数列判定タイマー.Stop();
@@ -1962,9 +1960,9 @@ namespace QuickFileAccess
 				if (sender != null && 0 <= 行idx)
 				{
 					e.DrawBackground();
-					ListBox l = (ListBox)sender;
-					int listTag = int.Parse(l.Tag.ToString());
-					アイテム アイテム1 = (アイテム)l.Items[行idx];
+					ListBox 列 = (ListBox)sender;
+					int listTag = int.Parse(列.Tag.ToString());
+					アイテム アイテム1 = (アイテム)列.Items[行idx];
 					if (0 < アイテム1.フルパス.Length)
 					{
 						ブラシ.Dispose();
@@ -2009,11 +2007,11 @@ namespace QuickFileAccess
 							アイコン?.Dispose();
 							if ((0 <= アイテム1.属性) && (アイテム1.属性 <= 3))
 							{
-								アイコン = NativeMethods.関連付けられたアイコンイメージを取得2(アイテム1.フルパス, false, true);
+								アイコン = NativeMethods.関連付けられたアイコンイメージを取得(アイテム1.フルパス, false, true);
 							}
 							else if (アイテム1.属性 == 4)
 							{
-								アイコン = NativeMethods.関連付けられたアイコンイメージを取得2(Environment.GetFolderPath(Environment.SpecialFolder.System), false, true);
+								アイコン = NativeMethods.関連付けられたアイコンイメージを取得(Environment.GetFolderPath(Environment.SpecialFolder.System), false, true);
 							}
 							else if (アイテム1.属性 == 5)
 							{
@@ -2025,7 +2023,7 @@ namespace QuickFileAccess
 							}
 							else
 							{
-								アイコン = NativeMethods.アイコンイメージを取得2(new ICON { パス = @"%SystemRoot%\System32\shell32.dll", idx = 131 }, false);
+								アイコン = NativeMethods.アイコンイメージを取得(new ICON { パス = @"%SystemRoot%\System32\shell32.dll", idx = 131 }, false);
 							}
 							if (アイコン != null)
 							{
@@ -2033,7 +2031,7 @@ namespace QuickFileAccess
 							}
 							アイコンの補正 = 22;
 						}
-						TextRenderer.DrawText(e.Graphics, アイテム1.描画パス, FN9フォント, new Point(e.Bounds.Left + アイコンの補正, e.Bounds.Top + 文字Y補正), ブラシ.Color);
+						TextRenderer.DrawText(e.Graphics, アイテム1.描画パス, FNフォント, new Point(e.Bounds.Left + アイコンの補正, e.Bounds.Top + 文字Y補正), ブラシ.Color);
                     }
 					else
 					{
@@ -2091,25 +2089,25 @@ namespace QuickFileAccess
                 try
                 {
                     #region ------ 初期化 ------
-                    ListBox L = (ListBox)sender;
+                    ListBox 列 = (ListBox)sender;
                     ドラッグ元列idx = -1;
                     ドラッグ元行idx = -1;
                     マウスの押された位置 = e.Location;
-                    マウスの押された列idx = int.Parse(L.Tag.ToString());
-                    マウスの押された行idx = L.IndexFromPoint(マウスの押された位置);
+                    マウスの押された列idx = int.Parse(列.Tag.ToString());
+                    マウスの押された行idx = 列.IndexFromPoint(マウスの押された位置);
                     if (マウスの押された行idx == -1)
                     {
-                        マウスの押された行idx = 行idxの補正(L, マウスの押された位置);
+                        マウスの押された行idx = 行idxの補正(列, マウスの押された位置);
                     }
-                    bool m = (0 <= マウスの押された行idx && マウスの押された行idx < L.Items.Count);
-                    選択したアイテム = (m) ? (アイテム)L.Items[L.IndexFromPoint(マウスの押された位置)] : null;
-                    選択中列idx = int.Parse(L.Tag.ToString());
+                    bool 押された行がある = (0 <= マウスの押された行idx && マウスの押された行idx < 列.Items.Count);
+                    選択したアイテム = (押された行がある) ? (アイテム)列.Items[列.IndexFromPoint(マウスの押された位置)] : null;
+                    選択中列idx = int.Parse(列.Tag.ToString());
                     #endregion
 
                     #region ++++++ 左クリック ++++++
                     if (e.Button == System.Windows.Forms.MouseButtons.Left)
                     {
-                        if (m && 選択したアイテム != null)
+                        if (押された行がある && 選択したアイテム != null)
                         {
                             if (選択したアイテム.属性 == 0) //ファイル
                             {
@@ -2158,10 +2156,10 @@ namespace QuickFileAccess
                 {
                     if (e.Button == System.Windows.Forms.MouseButtons.Left)
                     {
-                        ListBox L = (ListBox)sender;
-                        bool m = (0 <= マウスの押された行idx && マウスの押された行idx < L.Items.Count);
-                        選択したアイテム = (m) ? (アイテム)L.Items[L.IndexFromPoint(マウスの押された位置)] : null;
-                        if (m && 選択したアイテム != null)
+                        ListBox 列 = (ListBox)sender;
+                        bool 押された行がある = (0 <= マウスの押された行idx && マウスの押された行idx < 列.Items.Count);
+                        選択したアイテム = (押された行がある) ? (アイテム)列.Items[列.IndexFromPoint(マウスの押された位置)] : null;
+                        if (押された行がある && 選択したアイテム != null)
                         {
                             if (選択したアイテム.属性 == 0)  //ファイルなら
                             {
@@ -2195,8 +2193,8 @@ namespace QuickFileAccess
             {
                 try
                 {
-                    ListBox l = (ListBox)sender;
-                    int listTag = int.Parse(l.Tag.ToString());
+                    ListBox 列 = (ListBox)sender;
+                    int listTag = int.Parse(列.Tag.ToString());
                     if (0 <= 親列行idx_list[listTag] && 親列行idx_list[listTag] < 列list[listTag - 1].Items.Count && 0 < listTag)
                     {
                         列list[listTag - 1].SelectedIndex = 親列行idx_list[listTag];
@@ -2205,8 +2203,8 @@ namespace QuickFileAccess
                     //--------------------------------------- ドラッグ処理 ---------------------------------------
                     if (マウスの押された位置 != Point.Empty && 選択したアイテム != null)
                     {
-                        Rectangle これが限界だろ = new Rectangle(マウスの押された位置.X - (ドラッグ判定W / 2), マウスの押された位置.Y - (ドラッグ判定H / 2), ドラッグ判定W, ドラッグ判定H);
-                        if (!これが限界だろ.Contains(e.X, e.Y) && 0 <= ドラッグ元行idx)
+                        Rectangle ドラッグ判定範囲 = new Rectangle(マウスの押された位置.X - (ドラッグ判定W / 2), マウスの押された位置.Y - (ドラッグ判定H / 2), ドラッグ判定W, ドラッグ判定H);
+                        if (!ドラッグ判定範囲.Contains(e.X, e.Y) && 0 <= ドラッグ元行idx)
                         {
                             //Monoのドラッグループはこのリストボックスにもマウス移動を送り、DoDragDropの中でここがまた呼ばれる
                             //先に押された位置を消しておかないと、ドラッグの中で二つ目のドラッグが始まり、ドロップが届かない
@@ -2216,11 +2214,11 @@ namespace QuickFileAccess
                                 ドラッグするアイテム = 選択したアイテム;
                                 if (listTag == 0)
                                 {
-                                    l.DoDragDrop(ドラッグするアイテム, DragDropEffects.Move);
+                                    列.DoDragDrop(ドラッグするアイテム, DragDropEffects.Move);
                                 }
                                 else
                                 {
-                                    l.DoDragDrop(ドラッグするアイテム, DragDropEffects.Link);
+                                    列.DoDragDrop(ドラッグするアイテム, DragDropEffects.Link);
                                 }
                             }
                         }
@@ -2228,20 +2226,20 @@ namespace QuickFileAccess
                     else
                     {
                         マウス下列idx = int.Parse(((ListBox)sender).Tag.ToString());
-                        マウス下行idx = l.IndexFromPoint(e.Location);
+                        マウス下行idx = 列.IndexFromPoint(e.Location);
                         if (0 <= マウス下行idx)
                         {
-                            アイテム A = (アイテム)列list[マウス下列idx].Items[マウス下行idx];
+                            アイテム マウス下のアイテム = (アイテム)列list[マウス下列idx].Items[マウス下行idx];
                             //--------- ツールチップ ---------
                             if (QFツールチップ表示 && マウス下行idx != 直前のマウス下行idx_list[マウス下列idx])
                             {
-                                if (l.ClientSize.Width < A.描画幅 || (QF文字数制限 && 最大文字数 < A.描画パス.Length))
+                                if (列.ClientSize.Width < マウス下のアイテム.描画幅 || (QF文字数制限 && 最大文字数 < マウス下のアイテム.描画パス.Length))
                                 {
-                                    ツールチップ.SetToolTip(l, A.描画パス);
+                                    ツールチップ.SetToolTip(列, マウス下のアイテム.描画パス);
                                 }
                                 else
                                 {
-                                    ツールチップ.SetToolTip(l, string.Empty);
+                                    ツールチップ.SetToolTip(列, string.Empty);
                                 }
                             }
 
@@ -2256,7 +2254,7 @@ namespace QuickFileAccess
                                 {
                                     if (QF選択判定idx == 0)
                                     {
-                                        サブフォルダとファイルを表示(A, マウス下列idx, マウス下行idx);
+                                        サブフォルダとファイルを表示(マウス下のアイテム, マウス下列idx, マウス下行idx);
                                     }
                                     else
                                     {
@@ -2285,7 +2283,7 @@ namespace QuickFileAccess
             {
                 try
                 {
-                    ListBox l = (ListBox)sender;
+                    ListBox 列 = (ListBox)sender;
                     //右ボタンが押されたらドラッグをキャンセルする
                     if ((e.KeyState & 2) == 2)
                     {
@@ -2293,17 +2291,17 @@ namespace QuickFileAccess
                     }
 
                     //ドラッグ中の自動スクロール
-                    System.Drawing.Point m = l.PointToClient(Cursor.Position);
+                    System.Drawing.Point カーソル位置 = 列.PointToClient(Cursor.Position);
 
-                    if (m.Y <= 0 && 0 < l.TopIndex)
+                    if (カーソル位置.Y <= 0 && 0 < 列.TopIndex)
                     {
                         //上方
-                        l.TopIndex--;
+                        列.TopIndex--;
                     }
-                    else if (l.Height <= m.Y)
+                    else if (列.Height <= カーソル位置.Y)
                     {
                         //下方
-                        l.TopIndex++;
+                        列.TopIndex++;
                     }
                 }
                 catch
@@ -2322,18 +2320,18 @@ namespace QuickFileAccess
                 try
                 {
                     //列の取得
-                    ListBox ルートフォルダ列 = (ListBox)sender;
-                    int l_idx = int.Parse(ルートフォルダ列.Tag.ToString());
+                    ListBox 列 = (ListBox)sender;
+                    int 列idx = int.Parse(列.Tag.ToString());
 
                     //マウス座標の取得
-                    System.Drawing.Point マウス位置 = ルートフォルダ列.PointToClient(Cursor.Position);
+                    System.Drawing.Point マウス位置 = 列.PointToClient(Cursor.Position);
 
                     //行の取得
-                    ルートフォルダ列.IndexFromPoint(マウス位置);
+                    列.IndexFromPoint(マウス位置);
 
                     if (e.Data != null)
                     {
-                        if (e.Data.GetDataPresent(DataFormats.FileDrop) && l_idx == 0)
+                        if (e.Data.GetDataPresent(DataFormats.FileDrop) && 列idx == 0)
                         {
                             //ドラッグ中のアイテムのファイルパスの取得
                             string[] フルパスlist = (string[])e.Data.GetData(DataFormats.FileDrop);
@@ -2425,13 +2423,13 @@ namespace QuickFileAccess
             {
                 try
                 {
-                    ListBox l = (ListBox)sender;
-                    int listTag = int.Parse(l.Tag.ToString());
-                    System.Drawing.Point マウス位置 = l.PointToClient(Cursor.Position);
-                    int 行idx = l.IndexFromPoint(マウス位置);
+                    ListBox 列 = (ListBox)sender;
+                    int listTag = int.Parse(列.Tag.ToString());
+                    System.Drawing.Point マウス位置 = 列.PointToClient(Cursor.Position);
+                    int 行idx = 列.IndexFromPoint(マウス位置);
                     if (行idx == -1)
                     {
-                        行idx = 行idxの補正(l, マウス位置);
+                        行idx = 行idxの補正(列, マウス位置);
                     }
                     if (e.Data != null && listTag == 0 && 0 <= 行idx)
                     {
@@ -2538,47 +2536,47 @@ namespace QuickFileAccess
         {
             try
             {
-                ListBox ts1の列 = 列list[マウスの押された列idx];
-                if (マウスの押された行idx < ts1の列.Items.Count)
+                ListBox マウスの押された列 = 列list[マウスの押された列idx];
+                if (マウスの押された行idx < マウスの押された列.Items.Count)
                 {
                     if (マウスの押された列idx < 列list.Count - 1 || (選択したアイテム != null && 選択したアイテム.属性 == 0))
                     {
-                        ts1の列.SelectedIndex = マウスの押された行idx;
+                        マウスの押された列.SelectedIndex = マウスの押された行idx;
                     }
                 }
                 else
                 {
-                    ts1の列.SelectedItem = null;
+                    マウスの押された列.SelectedItem = null;
                     右の列をクリア(マウスの押された列idx + 1);
                 }
 
                 //初期化(列index変更ごとに)
                 右クリックメニュー.Items.Clear();
 
-                ToolStripMenuItem ts1;
+                ToolStripMenuItem メニュー項目;
 
                 //左端
                 if (マウスの押された列idx == 0)
                 {
                     if (選択したアイテム == null || 選択したアイテム.フルパス.Length == 0)
                     {
-                        右クリックメニュー.Items.Add(ts1 = new ToolStripMenuItem("ここにルートフォルダを追加"));
-                        ts1.Click += new EventHandler(ここにルートフォルダを追加_Click);
+                        右クリックメニュー.Items.Add(メニュー項目 = new ToolStripMenuItem("ここにルートフォルダを追加"));
+                        メニュー項目.Click += new EventHandler(ここにルートフォルダを追加_Click);
                     }
                     else
                     {
-                        右クリックメニュー.Items.Add(ts1 = new ToolStripMenuItem("このルートフォルダを一つ上へ"));
-                        ts1.Enabled = (0 < マウスの押された行idx && マウスの押された行idx < QFルートフォルダlist.Count);
-                        ts1.Click += new EventHandler(このルートフォルダを一つ上へ移動_Click);
+                        右クリックメニュー.Items.Add(メニュー項目 = new ToolStripMenuItem("このルートフォルダを一つ上へ"));
+                        メニュー項目.Enabled = (0 < マウスの押された行idx && マウスの押された行idx < QFルートフォルダlist.Count);
+                        メニュー項目.Click += new EventHandler(このルートフォルダを一つ上へ移動_Click);
 
-                        右クリックメニュー.Items.Add(ts1 = new ToolStripMenuItem("このルートフォルダを一つ下へ"));
-                        ts1.Enabled = (0 <= マウスの押された行idx && マウスの押された行idx < ts1の列.Items.Count - 1) || ts1の列.MultiColumn;
-                        ts1.Click += new EventHandler(このルートフォルダを一つ下へ移動_Click);
+                        右クリックメニュー.Items.Add(メニュー項目 = new ToolStripMenuItem("このルートフォルダを一つ下へ"));
+                        メニュー項目.Enabled = (0 <= マウスの押された行idx && マウスの押された行idx < マウスの押された列.Items.Count - 1) || マウスの押された列.MultiColumn;
+                        メニュー項目.Click += new EventHandler(このルートフォルダを一つ下へ移動_Click);
 
-                        右クリックメニュー.Items.Add(ts1 = new ToolStripMenuItem("このルートフォルダを削除"));
-                        ts1.Click += new EventHandler(このルートフォルダを削除_Click);
+                        右クリックメニュー.Items.Add(メニュー項目 = new ToolStripMenuItem("このルートフォルダを削除"));
+                        メニュー項目.Click += new EventHandler(このルートフォルダを削除_Click);
                     }
-                    右クリックメニュー.Items.Add(ts1 = new ToolStripMenuItem("すべてのルートフォルダを削除"));
+                    右クリックメニュー.Items.Add(メニュー項目 = new ToolStripMenuItem("すべてのルートフォルダを削除"));
                     int 項目数 = 0;
                     for (int i = 0; i < QFルートフォルダlist.Count; i++)
                     {
@@ -2587,11 +2585,11 @@ namespace QuickFileAccess
                             項目数++;
                         }
                     }
-                    ts1.Enabled = (0 < 項目数);
-                    ts1.Click += new EventHandler(すべてのルートフォルダを削除_Click);
-                    右クリックメニュー.Items.Add(ts1 = new ToolStripMenuItem("ここに空欄を挿入"));
-                    ts1.Visible = (マウスの押された行idx < QFルートフォルダlist.Count);
-                    ts1.Click += new EventHandler(ここに空欄を挿入_Click);
+                    メニュー項目.Enabled = (0 < 項目数);
+                    メニュー項目.Click += new EventHandler(すべてのルートフォルダを削除_Click);
+                    右クリックメニュー.Items.Add(メニュー項目 = new ToolStripMenuItem("ここに空欄を挿入"));
+                    メニュー項目.Visible = (マウスの押された行idx < QFルートフォルダlist.Count);
+                    メニュー項目.Click += new EventHandler(ここに空欄を挿入_Click);
                 }
                 //それ以外の列
                 else
@@ -2601,35 +2599,35 @@ namespace QuickFileAccess
                         if (選択したアイテム.属性 == 0)
                         {
                             実行フルパス = 選択したアイテム.フルパス;
-                            右クリックメニュー.Items.Add(ts1 = new ToolStripMenuItem("このファイルを実行"));
-                            ts1.Click += new EventHandler(このファイルを実行_Click);
-                            右クリックメニュー.Items.Add(ts1 = new ToolStripMenuItem("このファイルを管理者として実行"));
-                            ts1.Click += new EventHandler(このファイルを管理者として実行_Click);
-                            右クリックメニュー.Items.Add(ts1 = new ToolStripMenuItem("ファイルの場所を開く"));
-                            ts1.Click += new EventHandler(ファイルの場所を開く_Click);
+                            右クリックメニュー.Items.Add(メニュー項目 = new ToolStripMenuItem("このファイルを実行"));
+                            メニュー項目.Click += new EventHandler(このファイルを実行_Click);
+                            右クリックメニュー.Items.Add(メニュー項目 = new ToolStripMenuItem("このファイルを管理者として実行"));
+                            メニュー項目.Click += new EventHandler(このファイルを管理者として実行_Click);
+                            右クリックメニュー.Items.Add(メニュー項目 = new ToolStripMenuItem("ファイルの場所を開く"));
+                            メニュー項目.Click += new EventHandler(ファイルの場所を開く_Click);
                         }
                         else if (選択したアイテム.属性 <= 3)
                         {
                             右クリックフルパスlist = new string[] { 選択したアイテム.フルパス };
-                            右クリックメニュー.Items.Add(ts1 = new ToolStripMenuItem("現在のルートフォルダの下に挿入"));
-                            ts1.Click += new EventHandler(現在のルートフォルダの下に挿入_Click);
-                            右クリックメニュー.Items.Add(ts1 = new ToolStripMenuItem("ルートフォルダの一番下に追加"));
-                            ts1.Click += new EventHandler(ルートフォルダの一番下に追加_Click);
+                            右クリックメニュー.Items.Add(メニュー項目 = new ToolStripMenuItem("現在のルートフォルダの下に挿入"));
+                            メニュー項目.Click += new EventHandler(現在のルートフォルダの下に挿入_Click);
+                            右クリックメニュー.Items.Add(メニュー項目 = new ToolStripMenuItem("ルートフォルダの一番下に追加"));
+                            メニュー項目.Click += new EventHandler(ルートフォルダの一番下に追加_Click);
                         }
                     }
                     if (マウスの押された列idx == 列list.Count - 1)
                     {
-                        右クリックメニュー.Items.Add(ts1 = new ToolStripMenuItem("一つ上の階層へ  (" + QF一つ上選択肢[QF一つ上idx] + ")"));
-                        ts1.Enabled = (0 < 右端列アイテム履歴list.Count);
-                        ts1.Click += new EventHandler(一つ上の階層へ_Click);
+                        右クリックメニュー.Items.Add(メニュー項目 = new ToolStripMenuItem("一つ上の階層へ  (" + QF一つ上選択肢[QF一つ上idx] + ")"));
+                        メニュー項目.Enabled = (0 < 右端列アイテム履歴list.Count);
+                        メニュー項目.Click += new EventHandler(一つ上の階層へ_Click);
                     }
                 }
                 if (0 < 右クリックメニュー.Items.Count)
                 {
                     右クリックメニュー.Items.Add(new ToolStripSeparator());
                 }
-                右クリックメニュー.Items.Add(ts1 = new ToolStripMenuItem("設定画面を表示 (Ctrl + S)"));
-                ts1.Click += new EventHandler(設定画面を表示_Click);
+                右クリックメニュー.Items.Add(メニュー項目 = new ToolStripMenuItem("設定画面を表示 (Ctrl + S)"));
+                メニュー項目.Click += new EventHandler(設定画面を表示_Click);
             }
             catch
             {
@@ -3005,8 +3003,8 @@ namespace QuickFileAccess
 					}
 				}
 				//ドライブのラベル
-				int ExLabelcount = int.Parse(ストリームリーダ.ReadLine());
-				for (int i = 0; i < ExLabelcount; i++)
+				int Exラベルの数 = int.Parse(ストリームリーダ.ReadLine());
+				for (int i = 0; i < Exラベルの数; i++)
 				{
 					Ex直前のラベルlist.Add(共通関数.復号(ストリームリーダ.ReadLine()));
 
