@@ -360,10 +360,10 @@ namespace QuickFileAccess
                 // Spreads three 110-pixel buttons across the 386-pixel width with a 30-pixel left
                 // margin. (386 - 60 - 330) / 3 truncates to -1, so the buttons are placed at x =
                 // 30, 139 and 248.
-                int buttonの縦横比 = (ClientSize.Width - buttonの間隔 * 2 - buttonの横 * 3) / 3;
+                int buttonの隙間 = (ClientSize.Width - buttonの間隔 * 2 - buttonの横 * 3) / 3;
                 int buttonの位置1 = buttonの間隔;
-                int buttonの位置2 = buttonの間隔 + buttonの横 + buttonの縦横比;
-                int buttonの位置3 = buttonの間隔 + buttonの横 + buttonの縦横比 + buttonの横 + buttonの縦横比;
+                int buttonの位置2 = buttonの間隔 + buttonの横 + buttonの隙間;
+                int buttonの位置3 = buttonの間隔 + buttonの横 + buttonの隙間 + buttonの横 + buttonの隙間;
                 button1.Location = new Point(buttonの位置1, y);
                 button2.Location = new Point(buttonの位置2, y);
                 button3.Location = new Point(buttonの位置3, y);

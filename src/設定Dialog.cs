@@ -11,7 +11,7 @@ namespace QuickFileAccess
     class 設定Dialog : Form
     {
         ComboBox QF列数comboBox, QF行の高さcomboBox, QF文字サイズcomboBox, QF並び順comboBox;
-        CheckBox QFフルパス表示checkBox, QF_PC表示checkBox, QFアイコン表示checkBox, QFフォルダ色checkBox, QFスクロールバーを常に表示checkBox, QF複数列checkBox;
+        CheckBox QFフルパス表示checkBox, QFPC表示checkBox, QFアイコン表示checkBox, QFフォルダ色checkBox, QFスクロールバーを常に表示checkBox, QF複数列checkBox;
         CheckBox QFツールチップ表示checkBox;
         ComboBox QFチップ秒数comboBox;
         CheckBox QF拡張子非表示checkBox, QF隠ファイル非表示checkBox, QFシステムファイル非表示checkBox;
@@ -89,8 +89,8 @@ namespace QuickFileAccess
             Controls.Add(QFフルパス表示checkBox);
             Y += Y行幅; TabIndex++;
 
-            QF_PC表示checkBox = new CheckBox() { Location = new System.Drawing.Point(X, Y), AutoSize = true, Text = "ルートフォルダにPCを表示する", Checked = クイックファイルアクセスForm.QFPC表示, TabIndex = TabIndex };
-            Controls.Add(QF_PC表示checkBox);
+            QFPC表示checkBox = new CheckBox() { Location = new System.Drawing.Point(X, Y), AutoSize = true, Text = "ルートフォルダにPCを表示する", Checked = クイックファイルアクセスForm.QFPC表示, TabIndex = TabIndex };
+            Controls.Add(QFPC表示checkBox);
             Y += Y行幅; TabIndex++;
 
             QFアイコン表示checkBox = new CheckBox() { Location = new System.Drawing.Point(X, Y), AutoSize = true, Text = "アイコンを表示する", Checked = クイックファイルアクセスForm.QFアイコン表示, TabIndex = TabIndex };
@@ -124,7 +124,7 @@ namespace QuickFileAccess
             #region 右上画面
 
             // From here on, the right column starts at X = 420 and its combo boxes at 590.
-            X = X += 400; X2 = X + 170;
+            X += 400; X2 = X + 170;
             Y = 20;
             TabIndex ++;
 
@@ -402,10 +402,10 @@ namespace QuickFileAccess
                     // 8, because the value is index + 2). The same defaults are used in
                     // QF削除button_Click and QF一覧dgv_DefaultValuesNeeded, and all three must stay in
                     // step.
-                    object[] column = new object[] { "", 位置選択肢[0], 適用選択肢[1], 最低数選択肢[8], "個以上あるとき" };
+                    object[] セルの値 = new object[] { "", 位置選択肢[0], 適用選択肢[1], 最低数選択肢[8], "個以上あるとき" };
                     var row = new System.Windows.Forms.DataGridViewRow() { Height = 20 };
                     row.CreateCells(QF一覧dgv);
-                    row.SetValues(column);
+                    row.SetValues(セルの値);
                     rows[i] = row;
                 }
                 QF一覧dgv.Rows.AddRange(rows);
@@ -447,12 +447,12 @@ namespace QuickFileAccess
 
                 // The rows are not moved. Only the values of the first four cells are swapped, so
                 // the row count and the fixed fifth column stay the same.
-                object[] wok = new object[4];
+                object[] 退避値 = new object[4];
                 for (int i = 0; i < 4; i++)
                 {
-                    wok[i] = QF一覧dgv[i, rowIndex - 1].Value;
+                    退避値[i] = QF一覧dgv[i, rowIndex - 1].Value;
                     QF一覧dgv[i, rowIndex - 1].Value = QF一覧dgv[i, rowIndex].Value;
-                    QF一覧dgv[i, rowIndex].Value = wok[i];
+                    QF一覧dgv[i, rowIndex].Value = 退避値[i];
                 }
                 QF一覧dgv.Rows[rowIndex - 1].Selected = true;
 
@@ -470,12 +470,12 @@ namespace QuickFileAccess
                 // rowIndex + 1 always exists.
                 if (!QF一覧dgv.Rows[rowIndex + 1].Displayed) { 表示中の最初の行idx++; } // ⭐ 移動して表示がずれるとき 一つ下の行が表示される方向へ。
 
-                object[] wok = new object[4];
+                object[] 退避値 = new object[4];
                 for (int i = 0; i < 4; i++)
                 {
-                    wok[i] = QF一覧dgv[i, rowIndex + 1].Value;
+                    退避値[i] = QF一覧dgv[i, rowIndex + 1].Value;
                     QF一覧dgv[i, rowIndex + 1].Value = QF一覧dgv[i, rowIndex].Value;
-                    QF一覧dgv[i, rowIndex].Value = wok[i];
+                    QF一覧dgv[i, rowIndex].Value = 退避値[i];
                 }
                 QF一覧dgv.Rows[rowIndex + 1].Selected = true;
 
@@ -561,7 +561,7 @@ namespace QuickFileAccess
                 QF並び順comboBox.SelectedIndex = 0;
 
                 QFフルパス表示checkBox.Checked = false;
-                QF_PC表示checkBox.Checked = true;
+                QFPC表示checkBox.Checked = true;
                 QFアイコン表示checkBox.Checked = true;
                 QFフォルダ色checkBox.Checked = false;
                 QFスクロールバーを常に表示checkBox.Checked = true;
@@ -598,14 +598,13 @@ namespace QuickFileAccess
             // so the result is not ambiguous. Text that matches neither gives 0.
             int 選択肢をidxに変換(string 選択肢)
             {
-                int r = 0;
                 try
                 {
                     for (int i = 0; i < 位置選択肢.Length; i++) { if (選択肢 == 位置選択肢[i]) { return i; } }
                     for (int i = 0; i < 適用選択肢.Length; i++) { if (選択肢 == 適用選択肢[i]) { return i; } }
                 }
                 catch { }
-                return r;
+                return 0;
             }
 
             try
@@ -616,7 +615,7 @@ namespace QuickFileAccess
                 クイックファイルアクセスForm.QF並び順idx = QF並び順comboBox.SelectedIndex;
 
                 クイックファイルアクセスForm.QFフルパス表示 = QFフルパス表示checkBox.Checked;
-                クイックファイルアクセスForm.QFPC表示 = QF_PC表示checkBox.Checked;
+                クイックファイルアクセスForm.QFPC表示 = QFPC表示checkBox.Checked;
                 クイックファイルアクセスForm.QFアイコン表示 = QFアイコン表示checkBox.Checked;
                 クイックファイルアクセスForm.QFフォルダ色 = QFフォルダ色checkBox.Checked;
                 クイックファイルアクセスForm.QFスクロールバーを常に表示 = QFスクロールバーを常に表示checkBox.Checked;

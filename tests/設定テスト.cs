@@ -39,7 +39,7 @@ namespace QuickFileAccess.Tests
                     設定画面で(フォーム, d =>
                     {
                         部品<ComboBox>(d, "QF列数comboBox").SelectedIndex = 0;
-                        部品<CheckBox>(d, "QF_PC表示checkBox").Checked = false;
+                        部品<CheckBox>(d, "QFPC表示checkBox").Checked = false;
                         部品<DataGridView>(d, "QF一覧dgv")[0, 0].Value = "ab";
                         ボタン押下(d, "OK");
                     });
