@@ -27,7 +27,7 @@ namespace QuickFileAccess
 			bool bln初回起動 = false;
 			// The mutex is requested already owned; the flag is true only in the first process, so
 			// only that process may release it in finally.
-			Mutex bln起動チェック = new Mutex(true, @"Quick?File:Access*", out bln初回起動);
+			Mutex 起動チェックMutex = new Mutex(true, @"Quick?File:Access*", out bln初回起動);
 
 			try
 			{
@@ -36,11 +36,11 @@ namespace QuickFileAccess
 					var フォントファミリーlist = フォントコレクション.Families;
 
 					//UIフォント名 = フォントをその名前で検査し、FirstOrDefault(対象フォントがないとき、""が返る);
-					string bc(string[] fontNames) => fontNames.FirstOrDefault(fontName => フォントファミリーlist.Any(フォントファミリー => フォントファミリー.Name.Equals(fontName, StringComparison.CurrentCultureIgnoreCase))) ?? "";
+					string 最初にあるフォント名(string[] fontNames) => fontNames.FirstOrDefault(fontName => フォントファミリーlist.Any(フォントファミリー => フォントファミリー.Name.Equals(fontName, StringComparison.CurrentCultureIgnoreCase))) ?? "";
 					// Each list is tried in order; if none of its fonts is installed, the name is
 					// "" and the check below falls back to the system font.
-					UIフォント名 = bc(new[] { "MS UI Gothic", "Meiryo UI", "Meiryo", "Yu Gothic UI" });
-					FNフォント名 = bc(new[] { "Yu Gothic UI", "MS UI Gothic", "Meiryo UI", "Meiryo" });
+					UIフォント名 = 最初にあるフォント名(new[] { "MS UI Gothic", "Meiryo UI", "Meiryo", "Yu Gothic UI" });
+					FNフォント名 = 最初にあるフォント名(new[] { "Yu Gothic UI", "MS UI Gothic", "Meiryo UI", "Meiryo" });
 
 					//使用可能か確認し、だめならシステム採用.
 					try { new Font(UIフォント名, 8.25f).Dispose(); }
@@ -82,7 +82,7 @@ namespace QuickFileAccess
 				System.Windows.Forms.Application.Run(new クイックファイルアクセスForm());
 			}
 			catch (Exception e) { 共通関数.エラーメッセージdialogを表示(null, e, "プ01"); }
-			finally { if (bln初回起動) bln起動チェック.ReleaseMutex(); }
+			finally { if (bln初回起動) 起動チェックMutex.ReleaseMutex(); }
 		}
 	}
 }

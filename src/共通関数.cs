@@ -38,8 +38,7 @@ internal static class 共通関数
                 {
                     if (セル.Value == null)
                     {
-                        string 置換文字 = "";
-                        セル.Value = 置換文字;
+                        セル.Value = "";
                     }
                 }
             }
@@ -171,7 +170,7 @@ internal static class 共通関数
                     // the associated executable is tried next.
                     for (int idx = 0; idx < psInfo.Verbs.Length; idx++)
                     {
-                        if (psInfo.Verbs[idx].ToString().ToLower() == "runas")
+                        if (psInfo.Verbs[idx].ToLower() == "runas")
                         {
                             psInfo.Verb = "RunAs";
                             break;
@@ -184,7 +183,7 @@ internal static class 共通関数
                         psInfo.FileName = 実行ファイルのパス;
                         for (int idx = 0; idx < psInfo.Verbs.Length; idx++)
                         {
-                            if (psInfo.Verbs[idx].ToString().ToLower() == "runas")
+                            if (psInfo.Verbs[idx].ToLower() == "runas")
                             {
                                 psInfo.Arguments = "\"" + パス + "\"";
                                 psInfo.Verb = "RunAs";
@@ -291,17 +290,17 @@ internal static class 共通関数
                 int 整数値 = Int32.Parse(暗号[idx] + 暗号[idx + 1].ToString()) - クイックファイルアクセスForm.QF暗号化キー;
                 sbDecode.Append((char)整数値);
             }
-            string 文字列vbu = sbDecode.ToString();
+            string 文字列uni = sbDecode.ToString();
             int エラー置換文字の個数 = 0;
             var buff = new byte[2];
             var buff4 = new byte[4];
             sbDecode = new StringBuilder();
             // Every four hex characters form one UTF-16 code unit. Any trailing one to three
             // characters are ignored.
-            for (int idx = 0; idx < 文字列vbu.Length / 4; idx++)
+            for (int idx = 0; idx < 文字列uni.Length / 4; idx++)
             {
-                buff[0] = Convert.ToByte(文字列vbu[idx * 4] + 文字列vbu[idx * 4 + 1].ToString(), 16);
-                buff[1] = Convert.ToByte(文字列vbu[idx * 4 + 2] + 文字列vbu[idx * 4 + 3].ToString(), 16);
+                buff[0] = Convert.ToByte(文字列uni[idx * 4] + 文字列uni[idx * 4 + 1].ToString(), 16);
+                buff[1] = Convert.ToByte(文字列uni[idx * 4 + 2] + 文字列uni[idx * 4 + 3].ToString(), 16);
                 string sTmp = Encoding.Unicode.GetString(buff);
                 // A lone surrogate decodes to U+FFFD. The first half is held back and joined with
                 // the next unit, so characters outside the BMP survive.
@@ -420,7 +419,7 @@ internal static class 共通関数
         {
             // Reports true when the check itself fails, so callers treat that case as the main
             // thread.
-            return Environment.CurrentManagedThreadId == クイックファイルアクセスForm.メインスレッドID ? true : false;
+            return Environment.CurrentManagedThreadId == クイックファイルアクセスForm.メインスレッドID;
         }
         catch { return true; }
     }
@@ -516,7 +515,7 @@ internal static class 共通関数
                 // those markers are absent, only the location code and version are shown.
                 if (1 < items.Length) //ファイルにアクセスできない場合
                 {
-                    エラーメッセージ = items[1].ToString() + "にアクセスできません。\r\n処理を中止します。\r\n";
+                    エラーメッセージ = items[1] + "にアクセスできません。\r\n処理を中止します。\r\n";
                 }
             }
             else
