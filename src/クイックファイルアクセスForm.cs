@@ -970,7 +970,8 @@ namespace QuickFileAccess
 							サブファイルlist = サブファイルlist.OrderByDescending(f => f.CreationTime).ToArray();
 						}
 						//名前順は属性を調べる前に並べ、通番と行を揃える
-						Comparison<FileSystemInfo> 名前順 = (f1, f2) => new NativeMethods.LogicalStringComparer().Compare(f1.FullName, f2.FullName);
+						NativeMethods.LogicalStringComparer 名前比較 = new NativeMethods.LogicalStringComparer();
+						Comparison<FileSystemInfo> 名前順 = (f1, f2) => 名前比較.Compare(f1.FullName, f2.FullName);
 						if (QF並び順idx <= 1)
 						{
 							Array.Sort(サブフォルダlist, 名前順);
